@@ -91,6 +91,8 @@ public class GestureCarGameManager : MonoBehaviour
         else if(EndLine.GetComponent<LineColllider>().bTriggered)
         {
             raceInPlay = false;
+            // Clears the start line's flag, so the finished race does not start again.
+            StartLine.GetComponent<LineColllider>().bTriggered = false;
             FinishRace();
         }
 

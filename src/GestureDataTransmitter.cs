@@ -57,7 +57,7 @@ public class GestureDataTransmitter : MonoBehaviour
                     TextPanel.GetComponent<TextPanel>().setReverse();
                     Debug.Log("BRAKE!!");
                 } else{
-                    changingGears = false;
+                    changingGears = gestureManager.handsRaised;
                     this.car.SendMessage("SetStValue", -1f * angle);
                     this.car.SendMessage("GetDirection", 1);//set the car to drive forward
                     TextPanel.GetComponent<TextPanel>().SetForward();

@@ -27,12 +27,14 @@ public static class Program
         manager.TopScore = Make<Text>("TopScore");
         manager.SelectedControl = Make<Text>("SelectedControl");
         manager.TapToStart = Make<Text>("TapToStart");
+        manager.TapToStart.text = "Tap To Start";
         manager.AdvancedControlsText = new GameObject("AdvancedControlsText");
         manager.TapToStart.gameObject.AddComponent<Button>().onClick += manager.StartGame;
         Make<Button>("Control").onClick += manager.ToggleSelectedControlMode;
 
         ExitManager exit = Make<ExitManager>("ExitManager");
         exit.Exit = Make<Text>("Exit");
+        exit.Exit.text = "Exit";
         exit.Exit.gameObject.AddComponent<Button>().onClick += exit.ExitGame;
     }
 
