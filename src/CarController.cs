@@ -22,15 +22,14 @@ public class CarController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The car stays still until it is enabled, as during the countdown and after the finish.
-        if (!carEnabled) return;
-
         // Standard controls drive forward or reverse at maxSpeed. With gears, forward drives at the
-        // current gear's top speed and -1 brakes, since there is no reverse. 0 rolls to a stop.
+        // current gear's top speed and -1 brakes, since there is no reverse. 0 rolls to a stop, and
+        // so does a car that is not enabled: it stands still through the countdown, and after the
+        // finish it rolls to a stop.
         float targetSpeed = 0;
-        if (standardControls)
+        if (carEnabled && standardControls)
             targetSpeed = direction * maxSpeed;
-        else if (direction == 1)
+        else if (carEnabled && direction == 1)
             targetSpeed = maxSpeed * gear / maxGear;
         speed = Mathf.MoveTowards(speed, targetSpeed, acceleration * Time.deltaTime);
 

@@ -4,8 +4,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // The engine stand-in is static state, so the tests run one at a time.
@@ -200,26 +198,13 @@ public class GameTests
     }
 
     [Fact]
-    public void CrashSoundsPlayUntilTheyAreTurnedOff()
+    public void CrashSoundsPlayUntilTheFinishTurnsThemOff()
     {
-        foreach (bool crashSounds in new[] { true, false })
-        {
-            SceneManager.builders["crash"] = () =>
-            {
-                GameObject car = new GameObject("Car");
-                car.AddComponent<CarController>();
-                car.AddComponent<Collider>();
-                car.AddComponent<AudioSource>().clip = new AudioClip { name = "Crash", length = 1 };
-                new GameObject("Wall").AddComponent<Collider>().transform.position = new Vector3(0, 0, 3);
-                car.SendMessage("EnableCar", true);
-                car.SendMessage("GetDirection", 1);
-                car.SendMessage("EnableCrashSounds", crashSounds);
-            };
-            StringWriter output = new StringWriter();
-            Console.SetOut(output);
-            PlayerLoop.Run("crash", new StringReader(string.Concat(Hold("\n", 120))));
-            Assert.Equal(crashSounds, output.ToString().Contains("Car plays Crash"));
-        }
+        Assert.Contains("Car plays Crash", Play(ToRace, Hold("UpArrow", 200), Hold("RightArrow", 120)));
+        // The car crosses the finish line at frame 575, then rolls into the wall.
+        string finished = Play(ToRace, Hold("UpArrow", 383), Hold("RightArrow", 150));
+        Assert.True(Place(finished, "Car")[0] > 4.5);
+        Assert.DoesNotContain("Car plays Crash", finished);
     }
 
     [Fact]
