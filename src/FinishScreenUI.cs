@@ -12,9 +12,10 @@ public class FinishScreenUI : MonoBehaviour
     public Text BestLapTime;
     public Text playerLapTime;
 
-    void Start()
+    void Awake()
     {
-        // The panel stays hidden until ShowFinishScreen activates it.
+        // The panel stays hidden until ShowFinishScreen activates it. Awake runs once, so showing
+        // the panel does not hide it again.
         gameObject.SetActive(false);
     }
 

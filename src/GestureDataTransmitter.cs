@@ -25,9 +25,9 @@ public class GestureDataTransmitter : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // The angle moves halfway toward the gesture angle and is then negated. For example, a
-        // stored 0 with a gesture angle of 20 gives -10.
-        angle = -1f*Mathf.Lerp(angle, gestureManager.currentAngle, 0.5f);
+        // The angle moves halfway toward the negated gesture angle. For example, a stored 0 with a
+        // gesture angle of 20 gives -10.
+        angle = Mathf.Lerp(angle, -1f*gestureManager.currentAngle, 0.5f);
         steeringWheel.localEulerAngles = new Vector3(0, 0, angle);
         steeringWheelOverlay.localEulerAngles = new Vector3(0, 0, angle);
         if (gestureManager.gestureControlsActive) {

@@ -106,17 +106,6 @@ public static class Program
             new AudioClip { name = "Track 3", length = 4 },
         };
 
-        // Made before the race manager, whose Start hides it first: made after, its own Start would
-        // run only when it is first shown, and hide it again.
-        FinishScreenUI finishScreen = Make<FinishScreenUI>("FinishScreen");
-        finishScreen.GearsUI = gearsUI;
-        finishScreen.SteeringWheel = transmitter.steeringWheel.gameObject;
-        finishScreen.InGameTimeUI = inGameTimeUI;
-        finishScreen.Congrats = new GameObject("Congrats");
-        finishScreen.BestLapTime = Make<Text>("BestLapTime");
-        finishScreen.playerLapTime = Make<Text>("playerLapTime");
-        finishScreen.Congrats.transform.parent = finishScreen.BestLapTime.transform.parent = finishScreen.playerLapTime.transform.parent = finishScreen.transform;
-
         PlaneManager plane = Make<PlaneManager>("PlaneManager");
         plane.theplane = new GameObject("Plane");
         plane.startpoint = new GameObject("PlaneStart").transform;
@@ -133,9 +122,18 @@ public static class Program
         game.LapTimer = lapTimer;
         game.StartLine = startLine;
         game.EndLine = finishLine;
-        game.finishScreen = finishScreen.gameObject;
         game.animator = finishCamAnimator;
         game.MusicTrackInfo = music;
         game.countdownUI = countdown;
+
+        FinishScreenUI finishScreen = Make<FinishScreenUI>("FinishScreen");
+        finishScreen.GearsUI = gearsUI;
+        finishScreen.SteeringWheel = transmitter.steeringWheel.gameObject;
+        finishScreen.InGameTimeUI = inGameTimeUI;
+        finishScreen.Congrats = new GameObject("Congrats");
+        finishScreen.BestLapTime = Make<Text>("BestLapTime");
+        finishScreen.playerLapTime = Make<Text>("playerLapTime");
+        finishScreen.Congrats.transform.parent = finishScreen.BestLapTime.transform.parent = finishScreen.playerLapTime.transform.parent = finishScreen.transform;
+        game.finishScreen = finishScreen.gameObject;
     }
 }

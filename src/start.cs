@@ -15,9 +15,9 @@ public class start : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// Any left click or tap hides the prompt, shows the wait message and starts loading the
-		// race scene.
-		if (Input.GetMouseButtonDown(0)) {
+		// The first left click or tap hides the prompt, shows the wait message and starts loading
+		// the race scene.
+		if (Input.GetMouseButtonDown(0) && TapToStart.activeInHierarchy) {
 			TapToStart.SetActive (false);
 			PleaseWait.SetActive (true);
 			SceneManager.LoadSceneAsync ("CompleteScene");

@@ -30,7 +30,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool started;
+        internal bool awake, started;
 
         public void StartCoroutine(string methodName)
         {
@@ -261,8 +261,8 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Each frame: input, collisions, Start, button clicks, Update, coroutines, then a scene load asked
-    /// for during the frame.
+    /// Each frame: input, collisions, Awake, Start, button clicks, Update, coroutines, then a scene load
+    /// asked for during the frame.
     /// </summary>
     public static class PlayerLoop
     {
@@ -331,6 +331,11 @@ namespace UnityEngine
                 }
 
             List<MonoBehaviour> behaviours = objects.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+            foreach (MonoBehaviour b in behaviours.Where(b => b.gameObject.activeInHierarchy && !b.awake))
+            {
+                b.awake = true;
+                b.GetType().GetMethod("Awake", Any)?.Invoke(b, null);
+            }
             foreach (MonoBehaviour b in behaviours.Where(b => b.gameObject.activeInHierarchy && !b.started))
             {
                 b.started = true;

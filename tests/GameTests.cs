@@ -210,7 +210,7 @@ public class GameTests
     [Fact]
     public void GesturesNeedBothWristsSeenAndBothRaised()
     {
-        string oneRaised = Play(ToRace, Hold(Pose(50, 260), 60));
+        string oneRaised = Play(ToRace, Hold(Pose(90, 110), 60));
         Assert.True(Place(oneRaised, "Car")[2] > 0);
         Assert.Contains(" Reverse: hidden", oneRaised);
 
