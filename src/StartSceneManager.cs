@@ -88,7 +88,8 @@ public class StartSceneManager : MonoBehaviour { // the directive used to design
 
     public void StartGame(){
         // The text changes before the load starts, so the player gets feedback while the scene
-        // loads in the background.
+        // loads in the background, and a second tap does not load it again.
+        if (TapToStart.text == "Please Wait") return;
         TapToStart.text = "Please Wait";
 		SceneManager.LoadSceneAsync("CompleteScene"); //Start Game
     }
