@@ -30,7 +30,7 @@ public class GestureCarGameManager : MonoBehaviour
 
         // ControlMode 0, or no saved key, means standard controls; any other value means gesture
         // controls.
-        dStandardControlsSelected = GetSelectedControl() == 0 ? true : false;
+        dStandardControlsSelected = GetSelectedControl() == 0;
 
         gm.gameStandardControlMode = dStandardControlsSelected;
         // SendMessage needs a method with this name on the car, or Unity logs an error.
