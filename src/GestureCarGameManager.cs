@@ -113,7 +113,7 @@ public class GestureCarGameManager : MonoBehaviour
         // reaches 0, the car is enabled and setting -1 ends the loop.
         while (fCountdown > -1)
         {
-            if ((int)System.Math.Ceiling(fCountdown) == 0)
+            if (System.Math.Ceiling(fCountdown) == 0)
             {
                 countdownUI.text = "GO!";
                 car.SendMessage("EnableCar", true);
@@ -121,7 +121,7 @@ public class GestureCarGameManager : MonoBehaviour
             }
             else
             {
-                countdownUI.text = ((int)System.Math.Ceiling(fCountdown)).ToString();
+                countdownUI.text = System.Math.Ceiling(fCountdown).ToString();
                 fCountdown -= 0.1f;
                 yield return new WaitForSeconds(0.1f);
             }
